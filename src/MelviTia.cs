@@ -7,7 +7,6 @@ using Resto.Front.Api.MelviTia.Subscriptions;
 using Resto.Front.Api.MelviTia.Properties;
 using Resto.Front.Api.Attributes;
 using Resto.Front.Api.Exceptions;
-using Resto.Front.Api.UI;
 
 #nullable enable
 
@@ -53,7 +52,7 @@ namespace Resto.Front.Api.MelviTia
                 // an unvalidated terminal.
                 _subscriptions = _subscription.GetSubscriptions();
 
-                PluginContext.Operations.AddNotificationMessage(Resources.PluginIsStartSuccessfully ?? "", nameof(MelviTia));
+                PluginContext.Operations.AddNotificationMessage(string.Format(Resources.PluginIsStartSuccessfully ?? "", nameof(MelviTia), ThisAssembly.AssemblyVersion), nameof(MelviTia));
                 PluginContext.Log.Info($"{nameof(MelviTia)} started");
             }
             catch (Exception e)
@@ -61,7 +60,7 @@ namespace Resto.Front.Api.MelviTia
                 // Exceptions are swallowed here; the host learns of the failure only through the
                 // warning message and log.
                 PluginContext.Shutdown();
-                PluginContext.Operations.AddWarningMessage(Resources.PluginIsStartUnsuccessfully, nameof(MelviTia));
+                PluginContext.Operations.AddWarningMessage(string.Format(Resources.PluginIsStartUnsuccessfully, nameof(MelviTia), ThisAssembly.AssemblyVersion), nameof(MelviTia));
                 PluginContext.Log.Error($"{nameof(MelviTia)} started Unsuccessfully: {e.Message}");
             }
         }

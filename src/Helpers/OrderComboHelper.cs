@@ -1,4 +1,5 @@
 using Resto.Front.Api.MelviTia.Models;
+using Resto.Front.Api.MelviTia.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Resto.Front.Api.MelviTia.Enums;
 using Resto.Front.Api.MelviTia.Models;
+using Resto.Front.Api.MelviTia.Services;
 using Resto.Front.Api.Data.Orders;
 
 namespace Resto.Front.Api.MelviTia.Helpers
@@ -91,7 +93,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
             decimal taxes;
             taxes = default(decimal);
 
-            if (items == null || items.Count == EnumsHelper.Zero)
+            if (items == null || items.Count == Utilities.DEFAULT_ZERO)
             {
                 return taxes;
             }
@@ -105,7 +107,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
 
                     // Modifier tax is added on top of the product's own tax, using each modifier's
                     // own rate.
-                    if (productItem.AssignedModifiers.Count != EnumsHelper.Zero)
+                    if (productItem.AssignedModifiers.Count != Utilities.DEFAULT_ZERO)
                     {
                         foreach (var modifierItem in productItem.AssignedModifiers)
                         {
@@ -120,7 +122,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
                     // taxed here.
                     taxes = taxes + GetTaxesSum(compoundItem.PrimaryComponent.ResultSum, compoundItem.PrimaryComponent.TaxPercent);
 
-                    if (compoundItem.CommonModifiers.Count != EnumsHelper.Zero)
+                    if (compoundItem.CommonModifiers.Count != Utilities.DEFAULT_ZERO)
                     {
                         foreach (var modifierItem in compoundItem.CommonModifiers)
                         {
@@ -141,7 +143,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
         /// <summary>
         /// Получает налог с входной суммы.
         /// </summary>  
-        private static decimal GetTaxesSum(decimal resultSum, decimal? taxPercent = EnumsHelper.Zero)
+        private static decimal GetTaxesSum(decimal resultSum, decimal? taxPercent = Utilities.DEFAULT_ZERO)
         {
             return Utilities.CalculateTaxAmount(resultSum, taxPercent);
         }
@@ -182,10 +184,10 @@ namespace Resto.Front.Api.MelviTia.Helpers
         private static int GetPODType()
         {
             // The name is parsed without regard to case. An unknown or empty setting falls back to
-            // None.
+            // FC.
             if (!Enum.TryParse(Settings.Default.PODType, true, out EnumsHelper.PODTypeStatus status))
             {
-                return (int)EnumsHelper.PODTypeStatus.None;
+                return (int)EnumsHelper.PODTypeStatus.FC;
             }
 
             return (int)status;
@@ -198,10 +200,10 @@ namespace Resto.Front.Api.MelviTia.Helpers
         {
             EnumsHelper.RecalledStatus status = default;
             // The first call for an order stores its terminal and returns the default status.
-            // After that, a change by a different terminal gives True.
+            // After that, a change by a different terminal gives Recalled.
             if (_listOfOrdersWithTheTerminalId.TryGetValue(order.Id, out Guid terminalId))
             {
-                status = terminalId == order.LastChangedTerminalId ? EnumsHelper.RecalledStatus.None : EnumsHelper.RecalledStatus.True;
+                status = terminalId == order.LastChangedTerminalId ? EnumsHelper.RecalledStatus.None : EnumsHelper.RecalledStatus.Recalled;
             }
             else
             {
@@ -218,16 +220,16 @@ namespace Resto.Front.Api.MelviTia.Helpers
         {
             // Outside the Bill and Closed statuses, the payment screen flag alone decides the
             // state.
-            int state = isPaymentScreen ? (int)EnumsHelper.OrderStateStatus.Paymant : (int)EnumsHelper.OrderStateStatus.None;
+            int state = isPaymentScreen ? (int)EnumsHelper.OrderStateStatus.Tender : (int)EnumsHelper.OrderStateStatus.InProgress;
 
             switch (order.Status)
             {
                 case Data.Orders.OrderStatus.Bill:
-                    state = isPaymentScreen ? (int)EnumsHelper.OrderStateStatus.Paymant : (int)EnumsHelper.OrderStateStatus.BillStatus;
+                    state = isPaymentScreen ? (int)EnumsHelper.OrderStateStatus.Tender : (int)EnumsHelper.OrderStateStatus.Total;
                     break;
                 // Closed takes precedence over the payment screen flag.
                 case Data.Orders.OrderStatus.Closed:
-                    state = (int)EnumsHelper.OrderStateStatus.Closed;
+                    state = (int)EnumsHelper.OrderStateStatus.Paid;
                     break;
                 default:
                     break;

@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using Resto.Front.Api.MelviTia.Models;
+using Resto.Front.Api.MelviTia.Services;
 using Resto.Front.Api.Data.Common;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.MelviTia;
@@ -35,7 +36,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
             PluginContext.Log.Info($"CreateOrder started for order.Id {order.Id}");
             // An order with no items creates no model, so later calls to ChangeOrder for it find
             // nothing in _orders.
-            if (order.Items == null || order.Items.Count == EnumsHelper.Zero)
+            if (order.Items == null || order.Items.Count == Utilities.DEFAULT_ZERO)
             {
                 PluginContext.Log.Info($"order.Items.Count == DEFAULT_ZERO");
                 return;

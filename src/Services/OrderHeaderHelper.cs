@@ -42,7 +42,7 @@ namespace Resto.Front.Api.MelviTia.Services
                 Price = (decimal)Utilities.ConvertToMoney(order.ResultSum),
                 TotalPaid = 0, //we haven't this property
                 TotalDiscount = (decimal)Utilities.ConvertToMoney(totalDiscount),
-                Tax = GetTaxesSum(order.Items),
+                Tax = (decimal)Utilities.ConvertToMoney(GetTaxesSum(order.Items)),
                 PriceWithoutTax = (decimal)Utilities.ConvertToMoney(priceWithoutTax)
             };
         }
@@ -143,10 +143,10 @@ namespace Resto.Front.Api.MelviTia.Services
 
         private static int GetPODType()
         {
-            // The parse ignores case, and an unreadable or unknown setting falls back to POS.
+            // The parse ignores case, and an unreadable or unknown setting falls back to FC.
             if (!Enum.TryParse(Settings.Default.PODType, true, out EnumsHelper.PODTypeStatus PODTypeStatusType))
             {
-                return (int)EnumsHelper.PODTypeStatus.POS;
+                return (int)EnumsHelper.PODTypeStatus.FC;
             }
 
             return (int)PODTypeStatusType;
@@ -157,10 +157,10 @@ namespace Resto.Front.Api.MelviTia.Services
             var recalledStatus = EnumsHelper.RecalledStatus.None;
 
             // The first call for an order only records its terminal and reports None. Later calls
-            // report new_oreder whenever the current last-changed terminal differs from the
+            // report Recalled whenever the current last-changed terminal differs from the
             // recorded one.
             if (_listOfOrdersWithTheTerminalId.TryGetValue(order.Id, out var value))
-                recalledStatus = value != order.LastChangedTerminalId? EnumsHelper.RecalledStatus.new_oreder : EnumsHelper.RecalledStatus.None;
+                recalledStatus = value != order.LastChangedTerminalId? EnumsHelper.RecalledStatus.Recalled : EnumsHelper.RecalledStatus.None;
             else
                 _listOfOrdersWithTheTerminalId.Add(order.Id, order.LastChangedTerminalId);
 
@@ -171,19 +171,19 @@ namespace Resto.Front.Api.MelviTia.Services
             switch (order.Status)
             {
                 case OrderStatus.Bill:
-                    // With ExitFromOrderStatus on, a billed order is always Exit. Otherwise it is
-                    // In_Payment while the payment screen is shown, and Bill in any other case.
-                    return (!Settings.Default.ExitFromOrderStatus) ? (typeNotifications == TypeNotifications.PaymentScreen ? (int)EnumsHelper.OrderStates.In_Payment : (int)EnumsHelper.OrderStates.Bill) : (int)EnumsHelper.OrderStates.Exit;
+                    // With ExitFromOrderStatus on, a billed order is always Paid. Otherwise it is
+                    // Tender while the payment screen is shown, and Total in any other case.
+                    return (!Settings.Default.ExitFromOrderStatus) ? (typeNotifications == TypeNotifications.PaymentScreen ? (int)EnumsHelper.OrderStateStatus.Tender : (int)EnumsHelper.OrderStateStatus.Total) : (int)EnumsHelper.OrderStateStatus.Paid;
                 case OrderStatus.Closed:
-                    return (int)EnumsHelper.OrderStates.Exit;
+                    return (int)EnumsHelper.OrderStateStatus.Paid;
                 default:
-                    // An open order jumps to Exit on a printed cheque only when
+                    // An open order jumps to Paid on a printed cheque only when
                     // ExitFromOrderStatus is on.
                     if (Settings.Default.ExitFromOrderStatus && typeNotifications == TypeNotifications.ChequePrinted)
                     {
-                        return (int)EnumsHelper.OrderStates.Exit;
+                        return (int)EnumsHelper.OrderStateStatus.Paid;
                     }
-                    return (typeNotifications == TypeNotifications.PaymentScreen ? (int)EnumsHelper.OrderStates.In_Payment : (int)EnumsHelper.OrderStates.New);
+                    return (typeNotifications == TypeNotifications.PaymentScreen ? (int)EnumsHelper.OrderStateStatus.Tender : (int)EnumsHelper.OrderStateStatus.InProgress);
             }
         }
         private static int GetOriginatorWorkstationID()

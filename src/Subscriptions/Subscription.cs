@@ -5,7 +5,6 @@ using Resto.Front.Api.MelviTia.Enums;
 using Resto.Front.Api.MelviTia.Interfaces;
 using Resto.Front.Api.MelviTia.Services;
 using Resto.Front.Api.Data.Organization;
-using Resto.Front.Api.OperationContexts;
 
 #nullable enable
 
