@@ -66,7 +66,6 @@ namespace FrontHost
                 return 1;
             }
 
-            var orders = new Dictionary<Guid, IOrder>();
             var number = 0;
             foreach (JObject step in scenario["steps"])
             {
@@ -74,25 +73,24 @@ namespace FrontHost
                 var notification = (string)step["notification"];
                 if (step["order"] is JObject orderJson)
                 {
-                    var order = LoadOrder(orderJson, products);
-                    orders[order.Id] = order;
-                    operations.SetOrder(order);
+                    operations.SetOrder(LoadOrder(orderJson, products));
                 }
                 var orderId = (Guid?)step["orderId"] ?? (Guid?)step["order"]?["id"] ?? Guid.Empty;
+                var order = operations.TryGetOrderById(orderId);
                 Console.WriteLine($"Host: step {number}: {notification} {(orderId == Guid.Empty ? "" : "for order " + orderId)}");
                 switch (notification)
                 {
                     case "OrderChanged":
-                        notifications.RaiseOrderChanged(orders[orderId]);
+                        notifications.RaiseOrderChanged(order);
                         break;
                     case "NavigatingToPaymentScreen":
-                        notifications.RaiseNavigatingToPaymentScreen(orders[orderId]);
+                        notifications.RaiseNavigatingToPaymentScreen(order);
                         break;
                     case "PaymentScreenUpdated":
                         notifications.RaisePaymentScreenUpdated(orderId);
                         break;
                     case "ServiceChequePrinted":
-                        notifications.RaiseServiceChequePrinted(orders[orderId]);
+                        notifications.RaiseServiceChequePrinted(order);
                         break;
                     case "CurrentCultureChanged":
                         notifications.RaiseCurrentCultureChanged(CultureOrNull((string)step["culture"]), CultureOrNull((string)step["uiCulture"]));

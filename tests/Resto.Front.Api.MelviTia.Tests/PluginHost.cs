@@ -50,8 +50,6 @@ namespace Resto.Front.Api.MelviTia.Tests
         /// <summary>The next body the connector received, or null when nothing came.</summary>
         public XDocument NextPost() => _posts.TryTake(out var body, TimeSpan.FromMilliseconds(200)) ? XDocument.Parse(body) : null;
 
-        public int PostCount => _posts.Count;
-
         public void Dispose()
         {
             Plugin.Dispose();
