@@ -38,7 +38,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
                 Price = Utilities.ConvertToMoney(order.ResultSum),
                 TotalPaid = default,
                 TotalDiscount = Utilities.ConvertToMoney(priceWithDiscounts),
-                Tax = GetTaxesSum(order.Items),
+                Tax = Utilities.ConvertToMoney(GetTaxesSum(order.Items)),
                 PriceWithoutTax = Utilities.ConvertToMoney(priceWithoutTax)
             };
         }
@@ -78,9 +78,8 @@ namespace Resto.Front.Api.MelviTia.Helpers
         /// </summary>  
         private static decimal GetPriceWithoutTax(IOrder order)
         {
-            // The price without tax is computed from FullSum, while the header's Price is taken
-            // from ResultSum.
-            return order.FullSum - GetTaxesSum(order.Items);
+            // The price without tax is computed from ResultSum, as the header's Price is.
+            return order.ResultSum - GetTaxesSum(order.Items);
         }
 
         /// <summary>

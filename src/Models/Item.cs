@@ -87,8 +87,8 @@ namespace Resto.Front.Api.MelviTia.Models
         }
 
         /// <summary>
-        /// Equality is by Category, Price, Modifiers and Items, not by Id. Modifiers and Items must
-        /// both be non-null on this and the other item, or SequenceEqual throws.
+        /// Equality is by Category, Price, Modifiers and Items, not by Id. A null Modifiers or Items
+        /// list compares as an empty one.
         /// </summary>
         public bool Equals(Item other)
         {
@@ -98,7 +98,8 @@ namespace Resto.Front.Api.MelviTia.Models
             }
 
             return this.Category == other.Category && this.Price == other.Price
-                                                   && Modifiers.SequenceEqual(other.Modifiers) && this.Items.SequenceEqual(other.Items);
+                                                   && (Modifiers ?? Enumerable.Empty<Modifier>()).SequenceEqual(other.Modifiers ?? Enumerable.Empty<Modifier>())
+                                                   && (this.Items ?? Enumerable.Empty<Item>()).SequenceEqual(other.Items ?? Enumerable.Empty<Item>());
         }
 
         public override bool Equals(object obj)
@@ -107,13 +108,12 @@ namespace Resto.Front.Api.MelviTia.Models
         }
 
         /// <summary>
-        /// The hash uses Id and the list references, not their contents, while Equals ignores Id.
-        /// Two equal items may therefore hash differently, so this type cannot be relied on as a
-        /// hash key.
+        /// The hash uses only Category and Price, which Equals compares too, so equal items hash
+        /// alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return HashCode.Combine(this.Id, this.Category, this.Modifiers, this.Items);
+            return HashCode.Combine(this.Category, this.Price);
         }
     }
 }

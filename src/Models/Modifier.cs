@@ -115,10 +115,9 @@ namespace Resto.Front.Api.MelviTia.Models
         public override bool Equals(object obj) => Equals(obj as Modifier);
 
         /// <summary>
-        /// Hash includes Id while Equals ignores it, so two equal modifiers with different Ids can
-        /// hash differently in hash-based collections.
+        /// Hash uses the same fields as Equals, so equal modifiers hash alike.
         /// </summary>
-        public override int GetHashCode() => HashCode.Combine(Id, Price, Qty, VoidedQty, Category);
+        public override int GetHashCode() => HashCode.Combine(Price, Qty, VoidedQty, Category);
 
         /// <summary>
         /// The comparer form judges identity by Id alone, unlike the instance Equals; it throws if

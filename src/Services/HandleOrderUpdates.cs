@@ -41,50 +41,54 @@ namespace Resto.Front.Api.MelviTia.Services
         {
             PluginContext.Log.Info($"HandleOrderUpdates Start: order.Id = {order.Id}");
 
-            // Held across the blocking HTTP send; an exception before Release leaves every later
-            // call blocked.
+            // Held across the blocking HTTP send; it is released in the finally block, so an
+            // exception does not leave later calls blocked.
             _semaphore.WaitOne();
-
-            var shouldSendOrder = false;
-
-            // The first sight of an order builds and stores it; whether it is sent depends on what
-            // CreateOrder returns.
-            if (!_orders.TryGetValue(order.Id, out Models.Order orderStored))
+            try
             {
-                shouldSendOrder = OrderHelper.CreateOrder(order, _orders);
+                var shouldSendOrder = false;
+
+                // The first sight of an order builds and stores it; whether it is sent depends on what
+                // CreateOrder returns.
+                if (!_orders.TryGetValue(order.Id, out Models.Order orderStored))
+                {
+                    shouldSendOrder = OrderHelper.CreateOrder(order, _orders);
+                    if (shouldSendOrder)
+                        SendOrder(order).GetAwaiter().GetResult();
+
+                    PluginContext.Log.Info($"HandleOrderUpdates End: order.Id = {order.Id}");
+
+                    // Each call holds the lock an extra second after sending, spacing out successive
+                    // posts.
+                    Thread.Sleep(1000);
+                    return;
+                }
+                // Statuses other than New, Bill and Closed are only logged and not sent.
+                switch (order.Status)
+                {
+                    case OrderStatus.New:
+                        shouldSendOrder = ShouldSendOrder(orderStored?.Header?.OrderState, () => OrderHelper.ChangeOrder(order, _orders, typeNotifications));
+                        break;
+                    case OrderStatus.Bill:
+                    case OrderStatus.Closed:
+                        shouldSendOrder = ShouldSendOrder(orderStored?.Header?.OrderState, () => OrderHeaderHelper.ChangeHeader(order, _orders, typeNotifications));
+                        break;
+                }
+                    _log.Info($"Order.Id: {order.Id}, status order is: {order.Status}");
+            
                 if (shouldSendOrder)
                     SendOrder(order).GetAwaiter().GetResult();
 
                 PluginContext.Log.Info($"HandleOrderUpdates End: order.Id = {order.Id}");
 
-                // Each call holds the lock an extra second after sending, spacing out successive
-                // posts.
+                _log.Info($"HandleOrderUpdates End: order.Id = {order.Id}");
+
                 Thread.Sleep(1000);
-                _semaphore.Release();
-                return;
             }
-            // Statuses other than New, Bill and Closed are only logged and not sent.
-            switch (order.Status)
+            finally
             {
-                case OrderStatus.New:
-                    shouldSendOrder = ShouldSendOrder(orderStored?.Header?.OrderState, () => OrderHelper.ChangeOrder(order, _orders, typeNotifications));
-                    break;
-                case OrderStatus.Bill:
-                case OrderStatus.Closed:
-                    shouldSendOrder = ShouldSendOrder(orderStored?.Header?.OrderState, () => OrderHeaderHelper.ChangeHeader(order, _orders, typeNotifications));
-                    break;
+                _semaphore.Release();
             }
-                _log.Info($"Order.Id: {order.Id}, status order is: {order.Status}");
-            
-            if (shouldSendOrder)
-                SendOrder(order).GetAwaiter().GetResult();
-
-            PluginContext.Log.Info($"HandleOrderUpdates End: order.Id = {order.Id}");
-
-            _log.Info($"HandleOrderUpdates End: order.Id = {order.Id}");
-
-            Thread.Sleep(1000);
-            _semaphore.Release();
         }
         private bool ShouldSendOrder(int? orderState, Func<bool> func)
         {

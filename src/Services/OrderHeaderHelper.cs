@@ -95,9 +95,9 @@ namespace Resto.Front.Api.MelviTia.Services
 
         private static decimal GetPriceWithoutTax(IOrder order)
         {
-            // Uses FullSum rather than ResultSum, so discounts are not subtracted here. For
-            // example, FullSum 100 with tax 8 gives 92.
-            var priceWithoutTax = order.FullSum - GetTaxesSum(order.Items);
+            // Uses ResultSum, the sum after discounts that the taxes are taken from. For example,
+            // ResultSum 100 with tax 8 gives 92.
+            var priceWithoutTax = order.ResultSum - GetTaxesSum(order.Items);
 
             return priceWithoutTax;
         }

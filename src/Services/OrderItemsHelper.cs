@@ -165,8 +165,8 @@ namespace Resto.Front.Api.MelviTia.Services
 
         private static void RemoveItem(Item oldItem)
         {
+            oldItem.VoidedQty += oldItem.Qty;
             oldItem.Qty = 0;
-            oldItem.VoidedQty = 1;
         }
 
         private static void UpdateItemProperties(Item oldItem, Item newItem)

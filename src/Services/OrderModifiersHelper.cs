@@ -48,7 +48,7 @@ namespace Resto.Front.Api.MelviTia.Services
             }
 
             // Left outer join on Id: each old modifier keeps its place. One missing from the new
-            // list comes out with Qty 0 and VoidedQty 1, keeping its old code, names and prices.
+            // list comes out with Qty 0 and its quantity voided, keeping its old code, names and prices.
             // Category and ShortName always come from the old entry.
             List<Modifier> modifiers = oldModifiers
                 .GroupJoin(
@@ -58,7 +58,7 @@ namespace Resto.Front.Api.MelviTia.Services
                     (x, y) => new { x, y })
                 .SelectMany(
                     xy => xy.y.DefaultIfEmpty(),
-                    (xy, y) => CreateModifier(y?.Id ?? xy.x.Id, y?.Code ?? xy.x.Code, xy.x.Category, y?.Qty ?? 0, y?.VoidedQty ?? 1, xy.x.ShortName, y?.LongName ?? xy.x.LongName, y?.UnitPrice ?? xy.x.UnitPrice,
+                    (xy, y) => CreateModifier(y?.Id ?? xy.x.Id, y?.Code ?? xy.x.Code, xy.x.Category, y?.Qty ?? 0, y?.VoidedQty ?? xy.x.VoidedQty + xy.x.Qty, xy.x.ShortName, y?.LongName ?? xy.x.LongName, y?.UnitPrice ?? xy.x.UnitPrice,
                         y?.Price ?? xy.x.Price, y?.PromoRef ?? xy.x.PromoRef, false))
                 .ToList();
 

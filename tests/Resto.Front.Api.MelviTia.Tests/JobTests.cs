@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Data.Organization;
@@ -80,7 +81,7 @@ namespace Resto.Front.Api.MelviTia.Tests
                 Assert.Equal("100", HeaderOf(posted, "TotalDiscount"));
                 // 0.50 + 0.05 + 0.09 burger, 0.23 + 0.18 combo, 0.50 + 0.05 compound, 0.50 service
                 Assert.Equal("210", HeaderOf(posted, "Tax"));
-                Assert.Equal("1790", HeaderOf(posted, "PriceWithoutTax"));
+                Assert.Equal("1690", HeaderOf(posted, "PriceWithoutTax"));
                 // No xsi/xsd declarations, the lines under an Items wrapper, and no Id written.
                 Assert.Empty(posted.Root.Attributes());
                 Assert.DoesNotContain("Id=", posted.ToString());
@@ -105,20 +106,31 @@ namespace Resto.Front.Api.MelviTia.Tests
         {
             using (var host = new PluginHost())
             {
+                IEnumerable<string> Lines(XDocument posted) =>
+                    ItemsOf(posted).Select(i => $"{i.Attribute("ShortName").Value}:{i.Attribute("Qty").Value}:{i.Attribute("VoidedQty").Value}");
                 var burger = Line(Menu.Burger, 5.5m);
-                var fries = Line(Menu.Fries, 2.5m);
+                var fries = Line(Menu.Fries, 5m);
+                fries.Amount = 2;
                 var order = New(42, burger, fries);
                 host.Notifications.RaiseOrderChanged(order);
                 Assert.NotNull(host.NextPost());
 
                 order.Items = new IOrderRootItem[] { burger, Line(Menu.Cola, 2m) };
                 host.Notifications.RaiseOrderChanged(order);
-                var items = ItemsOf(host.NextPost());
-                Assert.Equal(new[] { "Burger:1:0", "Fries:0:1", "Cola:1:0" },
-                    items.Select(i => $"{i.Attribute("ShortName").Value}:{i.Attribute("Qty").Value}:{i.Attribute("VoidedQty").Value}"));
+                Assert.Equal(new[] { "Burger:1:0", "Fries:0:2", "Cola:1:0" }, Lines(host.NextPost()));
 
                 host.Notifications.RaiseOrderChanged(order);
                 Assert.Null(host.NextPost());
+
+                order.Items = new IOrderRootItem[] { burger };
+                host.Notifications.RaiseOrderChanged(order);
+                Assert.Equal(new[] { "Burger:1:0", "Fries:0:2", "Cola:0:1" }, Lines(host.NextPost()));
+
+                // A line the tax sum refuses fails that notification alone; a later one is handled.
+                order.Items = new IOrderRootItem[] { new UnknownLine() };
+                Assert.Throws<NotSupportedException>(() => host.Notifications.RaiseOrderChanged(order));
+                Assert.True(Task.Run(() => host.Notifications.RaiseNavigatingToPaymentScreen(New(47, burger))).Wait(TimeSpan.FromSeconds(10)));
+                Assert.NotNull(host.NextPost());
             }
         }
 

@@ -24,12 +24,6 @@ namespace Resto.Front.Api.MelviTia.Tests
             Settings.Default["PODType"] = "FC";
         }
 
-        private sealed class UnknownLine : IOrderRootItem
-        {
-            public Guid Id { get; } = Guid.NewGuid();
-            public bool Deleted => false;
-        }
-
         [Fact]
         public void ConvertToIntTakesIntsStringsDoublesAndDecimalsAndGivesZeroForAnythingElse()
         {
@@ -56,7 +50,7 @@ namespace Resto.Front.Api.MelviTia.Tests
             var deleted = Line(Menu.Fries, 2.5m);
             deleted.Deleted = true;
             var order = New(50, Line(Menu.Burger, 5.5m, Modifier(Menu.Cheese, 0.5m)), deleted);
-            order.FullSum = 8m;
+            order.ResultSum = 8m;
 
             var header = OrderHeaderHelper.GetOrderHeader(order);
             Assert.Equal(55m, header.Tax);
@@ -121,13 +115,22 @@ namespace Resto.Front.Api.MelviTia.Tests
         {
             Modifier Make(Guid id, string name, int qty) => new Modifier(id, 1, 30, qty, 0, name, name, 50, 50, 0);
             var kept = Guid.NewGuid();
-            var old = new List<Modifier> { Make(kept, "Cheese", 1), Make(Guid.NewGuid(), "Bacon", 1) };
+            var old = new List<Modifier> { Make(kept, "Cheese", 1), Make(Guid.NewGuid(), "Bacon", 2) };
             var fresh = new List<Modifier> { Make(kept, "Cheese", 2), Make(Guid.NewGuid(), "Onion", 1) };
 
             var merged = OrderModifiersHelper.UpdateModifiersList(fresh, old).ToList();
 
-            Assert.Equal(new[] { "Cheese:2:0", "Bacon:0:1", "Onion:1:0" }, merged.Select(m => $"{m.ShortName}:{m.Qty}:{m.VoidedQty}"));
+            Assert.Equal(new[] { "Cheese:2:0", "Bacon:0:2", "Onion:1:0" }, merged.Select(m => $"{m.ShortName}:{m.Qty}:{m.VoidedQty}"));
+            Assert.Equal("Bacon:0:2", OrderModifiersHelper.UpdateModifiersList(fresh, merged).Select(m => $"{m.ShortName}:{m.Qty}:{m.VoidedQty}").ElementAt(1));
             Assert.Same(fresh, OrderModifiersHelper.UpdateModifiersList(fresh, new List<Modifier>()));
+        }
+
+        [Fact]
+        public void ItemsCompareTheirListsAndTakeANullListAsAnEmptyOne()
+        {
+            Item Make(IEnumerable<Modifier> modifiers) => new Item(Guid.NewGuid(), 101, 10, 1, 0, "Burger", "Burger", 550, 550, 0, modifiers, null);
+            Assert.True(Make(null).Equals(Make(new List<Modifier>())));
+            Assert.False(Make(null).Equals(Make(new[] { new Modifier(Guid.NewGuid(), 301, 30, 1, 0, "Cheese", "Cheese", 50, 50, 0) })));
         }
 
         [Fact]

@@ -53,4 +53,11 @@ namespace Resto.Front.Api.MelviTia.Tests
         public static ModifierLine Modifier(MenuProduct product, decimal price) =>
             new ModifierLine { Id = Guid.NewGuid(), Product = product, Amount = 1, Cost = price, Price = price, ResultSum = price, TaxPercent = 10 };
     }
+
+    /// <summary>A line of a kind the plug-in does not know.</summary>
+    internal sealed class UnknownLine : IOrderRootItem
+    {
+        public Guid Id { get; } = Guid.NewGuid();
+        public bool Deleted => false;
+    }
 }
