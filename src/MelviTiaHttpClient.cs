@@ -87,8 +87,7 @@ namespace Resto.Front.Api.MelviTia
         {
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.LoadXml(stringXml);
-            XmlElement elmRoot;
-            elmRoot = xmlDoc.DocumentElement;
+            XmlElement elmRoot = xmlDoc.DocumentElement;
             elmRoot.RemoveAttribute("xmlns:xsd");
             elmRoot.RemoveAttribute("xmlns:xsi");
             return xmlDoc.OuterXml;

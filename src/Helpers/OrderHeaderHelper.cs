@@ -89,8 +89,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
         {
             PluginContext.Log.Info($"GetTax started");
 
-            decimal taxes;
-            taxes = default(decimal);
+            decimal taxes = default;
 
             if (items == null || items.Count == Utilities.DEFAULT_ZERO)
             {

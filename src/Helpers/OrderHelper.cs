@@ -50,7 +50,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
             });
             // The stored item list is replaced if it already exists, so creating the order again
             // resets the merge base.
-            if (!_ordersList.TryGetValue(order.Id, out List<Item> models))
+            if (!_ordersList.TryGetValue(order.Id, out _))
             {
                 _ordersList.Add(order.Id, transactingOrderItems.ToList());
             }

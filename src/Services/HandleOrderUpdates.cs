@@ -28,7 +28,7 @@ namespace Resto.Front.Api.MelviTia.Services
         /// One-slot semaphore serialises handlers, as order, payment and cheque notifications may
         /// arrive together.
         /// </summary>
-        private static readonly Semaphore _semaphore = new System.Threading.Semaphore(1, 1);
+        private static readonly Semaphore _semaphore = new Semaphore(1, 1);
 
         public HandleOrderUpdates(IMelviTiaHttpClient hitClient, IPluginContextWrapper pluginContext, ISettingsProvider settingsProvider)
         {

@@ -72,8 +72,7 @@ namespace Resto.Front.Api.MelviTia.Services
             // element carries only the model's own attributes.
             root!.RemoveAttribute("xmlns:xsd");
             root.RemoveAttribute("xmlns:xsi");
-            var stringXmlOuter = xmlDocument.OuterXml;
-            return stringXmlOuter;
+            return xmlDocument.OuterXml;
         }
         private static string SerializeToXml(Models.Order order)
         {

@@ -39,11 +39,11 @@ namespace Resto.Front.Api.MelviTia.Services
                 OrderIsRecalled = GetOrderRecalled(order),
                 PODType = GetPODType(),
                 RevenueCenter = GetRevenueCenter(order),
-                Price = (decimal)Utilities.ConvertToMoney(order.ResultSum),
+                Price = Utilities.ConvertToMoney(order.ResultSum),
                 TotalPaid = 0, //we haven't this property
-                TotalDiscount = (decimal)Utilities.ConvertToMoney(totalDiscount),
-                Tax = (decimal)Utilities.ConvertToMoney(GetTaxesSum(order.Items)),
-                PriceWithoutTax = (decimal)Utilities.ConvertToMoney(priceWithoutTax)
+                TotalDiscount = Utilities.ConvertToMoney(totalDiscount),
+                Tax = Utilities.ConvertToMoney(GetTaxesSum(order.Items)),
+                PriceWithoutTax = Utilities.ConvertToMoney(priceWithoutTax)
             };
         }
 
@@ -75,7 +75,7 @@ namespace Resto.Front.Api.MelviTia.Services
                     localOrder.Header.OrderState = GetOrderState(order, typeNotifications);
                     // TotalPaid is filled from processed payments here, while a freshly built
                     // header always has it at 0, so the two can differ on later comparisons.
-                    localOrder.Header.TotalPaid = (decimal)Utilities.ConvertToMoney(order.ProcessedPaymentsSum);
+                    localOrder.Header.TotalPaid = Utilities.ConvertToMoney(order.ProcessedPaymentsSum);
                     localOrder.Header.OrderPaidDate = FormatDate(order.CloseTime);
                 }
             }
@@ -97,9 +97,7 @@ namespace Resto.Front.Api.MelviTia.Services
         {
             // Uses ResultSum, the sum after discounts that the taxes are taken from. For example,
             // ResultSum 100 with tax 8 gives 92.
-            var priceWithoutTax = order.ResultSum - GetTaxesSum(order.Items);
-
-            return priceWithoutTax;
+            return order.ResultSum - GetTaxesSum(order.Items);
         }
         private static decimal GetTaxesSum(IReadOnlyList<IOrderRootItem> items)
         {

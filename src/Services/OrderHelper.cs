@@ -56,7 +56,7 @@ namespace Resto.Front.Api.MelviTia.Services
 
             // The item list kept here is a separate copy from the one inside the stored order.
             // ChangeOrder diffs against this copy.
-            if (!_ordersList.TryGetValue(order.Id, out var orders))
+            if (!_ordersList.TryGetValue(order.Id, out _))
             {
                 _ordersList.Add(order.Id, items.ToList());
             }

@@ -80,9 +80,9 @@ namespace Resto.Front.Api.MelviTia.Services
         {
             // VoidedQty starts at 0, and the long name falls back to the short name when it is
             // empty.
-            return new Item(id, Utilities.ConvertToInt(code), category, Utilities.ConvertToInt(amount), 0, shortName,
-                string.IsNullOrEmpty(longName) ? shortName : longName, (decimal)Utilities.ConvertToMoney(unitPrice),
-                (decimal)Utilities.ConvertToMoney(price), 0, OrderModifiersHelper.GetModifiersList(orderModifierItems), GetItemsAsModifier(orderModifierItems));
+            return new Item(id, code, category, Utilities.ConvertToInt(amount), 0, shortName,
+                string.IsNullOrEmpty(longName) ? shortName : longName, Utilities.ConvertToMoney(unitPrice),
+                Utilities.ConvertToMoney(price), 0, OrderModifiersHelper.GetModifiersList(orderModifierItems), GetItemsAsModifier(orderModifierItems));
         }
 
         internal static Item GetOrderItem(IOrderProductItem orderItem)

@@ -110,7 +110,7 @@ namespace Resto.Front.Api.MelviTia.Services
             }
 
             // A null or empty long name falls back to the short name.
-            return new Modifier(id, Utilities.ConvertToInt(code), Utilities.ConvertToInt(category), Utilities.ConvertToInt(qty), voidedQty, shortName,
+            return new Modifier(id, code, category, qty, voidedQty, shortName,
                 string.IsNullOrEmpty(longName) ? shortName : longName, unitPrice, price, promoRef);
         }
 
