@@ -70,7 +70,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
         {
             // A missing date becomes fourteen zeros, the same width as the yyyyMMddHHmmss format.
             // For example, 5 March 2024 at 14:07:09 becomes 20240305140709.
-            return dateTime.HasValue ? dateTime.Value.ToString("yyyyMMddHHmmss") : "00000000000000";
+            return dateTime.HasValue ? dateTime.Value.ToString("yyyyMMddHHmmss") : Utilities.DEFAULT_DATE_TIME;
         }
 
         /// <summary>

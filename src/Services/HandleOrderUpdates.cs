@@ -93,9 +93,9 @@ namespace Resto.Front.Api.MelviTia.Services
         private bool ShouldSendOrder(int? orderState, Func<bool> func)
         {
 
-            // With ExitFromOrderStatus set, a stored state of 5 blocks every later send and skips
+            // With ExitFromOrderStatus set, a stored Paid state blocks every later send and skips
             // the update itself.
-            return (orderState != 5 || !_settingsProvider.ExitFromOrderStatus) && func.Invoke();
+            return (orderState != (int)EnumsHelper.OrderStateStatus.Paid || !_settingsProvider.ExitFromOrderStatus) && func.Invoke();
         }
         private async Task SendOrder(IOrder order)
         {

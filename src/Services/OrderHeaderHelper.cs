@@ -90,7 +90,7 @@ namespace Resto.Front.Api.MelviTia.Services
         private static string FormatDate(DateTime? dateTime)
         {
             // Missing dates become fourteen zeros, matching the fixed yyyyMMddHHmmss width.
-            return dateTime.HasValue ? dateTime.Value.ToString("yyyyMMddHHmmss") : "00000000000000";
+            return dateTime.HasValue ? dateTime.Value.ToString("yyyyMMddHHmmss") : Utilities.DEFAULT_DATE_TIME;
         }
 
         private static decimal GetPriceWithoutTax(IOrder order)

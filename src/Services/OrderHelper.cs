@@ -39,7 +39,7 @@ namespace Resto.Front.Api.MelviTia.Services
             PluginContext.Log.Info($"CreateOrder started for order.Id {order.Id}");
 
             // Orders without lines are not stored, so later changes for them find no local order.
-            if (order.Items is null || order.Items.Count == 0)
+            if (order.Items is null || order.Items.Count == Utilities.DEFAULT_ZERO)
             {
                 PluginContext.Log.Info($"order.Items.Count == DEFAULT_ZERO");
                 return false;

@@ -16,7 +16,7 @@ namespace Resto.Front.Api.MelviTia.Services
 
         internal const int CENTS_PER_EURO = 100;
 
-        internal const string DEFAULT_DATA_TIME = "00000000000000";
+        internal const string DEFAULT_DATE_TIME = "00000000000000";
 
         private const int ROUNDING_ACCURACY = 2;
 
@@ -57,8 +57,8 @@ namespace Resto.Front.Api.MelviTia.Services
         {
             // Extracts the tax held in a gross sum. Example: sum 121, rate 21 gives 121*21/121 =
             // 21.00. A null rate gives 0.
-            decimal exculsiveSum = ((sum * taxPercent) / (CENTS_PER_EURO + taxPercent)).GetValueOrDefault();
-            return Math.Round(exculsiveSum, ROUNDING_ACCURACY);
+            decimal taxAmount = ((sum * taxPercent) / (TAX_PERCENTAGE + taxPercent)).GetValueOrDefault();
+            return Math.Round(taxAmount, ROUNDING_ACCURACY);
         }
     }
 }
