@@ -18,14 +18,13 @@ namespace Resto.Front.Api.MelviTia.Helpers
 
         internal static Models.Header GetOrderHeader(IOrder order, bool isPaymentScreen = false)
         {
-            // This is the total of the discount sums, despite the variable name.
-            var priceWithDiscounts = GetTotalDiscount(order.AppliedDiscounts);
+            var totalDiscount = GetTotalDiscount(order.AppliedDiscounts);
             var priceWithoutTax = GetPriceWithoutTax(order);
 
             return new Header
             {
                 ReceiptNumber = Utilities.ConvertToInt(order.Number),
-                WorkstationID = GerWorkstationID(),
+                WorkstationID = GetWorkstationID(),
                 OriginatorWorkstationID = GetOriginatorWorkstationID(),
                 OrderStartDate = FormatDate(order.OpenTime),
                 OrderCurrentDate = FormatDate(DateTime.Now),
@@ -37,16 +36,16 @@ namespace Resto.Front.Api.MelviTia.Helpers
                 RevenueCenter = GetRevenueCenter(order),
                 Price = Utilities.ConvertToMoney(order.ResultSum),
                 TotalPaid = default,
-                TotalDiscount = Utilities.ConvertToMoney(priceWithDiscounts),
+                TotalDiscount = Utilities.ConvertToMoney(totalDiscount),
                 Tax = Utilities.ConvertToMoney(GetTaxesSum(order.Items)),
                 PriceWithoutTax = Utilities.ConvertToMoney(priceWithoutTax)
             };
         }
 
-        internal static void ChangeHeader(IOrder order, Dictionary<Guid, Models.Order> _orders, bool isPaymentScreen)
+        internal static void ChangeHeader(IOrder order, Dictionary<Guid, Models.Order> orders, bool isPaymentScreen)
         {
             PluginContext.Log.Info($"ChangeHeader start for order.Id {order.Id}");
-            if (_orders.TryGetValue(order.Id, out Models.Order model))
+            if (orders.TryGetValue(order.Id, out Models.Order model))
             {
                 if (model.Header != null)
                 {
@@ -246,7 +245,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
         /// <summary>
         /// Получает тип WorkstationID.
         /// </summary>  
-        private static int GerWorkstationID()
+        private static int GetWorkstationID()
         {
             return Settings.Default.WorstationID;
         }

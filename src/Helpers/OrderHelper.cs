@@ -16,7 +16,7 @@ namespace Resto.Front.Api.MelviTia.Helpers
         /// The item list for each order, kept across calls and shared by all callers of this
         /// helper. ChangeOrder merges new items into it.
         /// </summary>
-        static readonly Dictionary<System.Guid, List<Item>> _ordersList = new Dictionary<System.Guid, List<Item>>();
+        static readonly Dictionary<System.Guid, List<Item>> _itemsByOrder = new Dictionary<System.Guid, List<Item>>();
 
         internal static bool IsRestaurantSectionsToIncludes(IOrder order)
         {
@@ -31,34 +31,34 @@ namespace Resto.Front.Api.MelviTia.Helpers
         /// <summary>
         /// Метод, создающий новую транзакцию с открытым счетом или закрытым счетом на печать.
         /// </summary> 
-        internal static void CreateOrder(IOrder order, Dictionary<System.Guid, Models.Order> _orders)
+        internal static void CreateOrder(IOrder order, Dictionary<System.Guid, Models.Order> orders)
         {
             PluginContext.Log.Info($"CreateOrder started for order.Id {order.Id}");
             // An order with no items creates no model, so later calls to ChangeOrder for it find
-            // nothing in _orders.
+            // nothing in orders.
             if (order.Items == null || order.Items.Count == Utilities.DEFAULT_ZERO)
             {
                 PluginContext.Log.Info($"order.Items.Count == DEFAULT_ZERO");
                 return;
             }
             var transactingOrderItems = OrderItemsHelper.GetOrderItems(order);
-            // Dictionary.Add throws if this order Id is already in _orders.
-            _orders.Add(order.Id, new Models.Order
+            // Dictionary.Add throws if this order Id is already in orders.
+            orders.Add(order.Id, new Models.Order
             {
                 Header = OrderHeaderHelper.GetOrderHeader(order),
                 Items = transactingOrderItems?.ToList(),
             });
             // The stored item list is replaced if it already exists, so creating the order again
             // resets the merge base.
-            if (!_ordersList.TryGetValue(order.Id, out _))
+            if (!_itemsByOrder.TryGetValue(order.Id, out _))
             {
-                _ordersList.Add(order.Id, transactingOrderItems.ToList());
+                _itemsByOrder.Add(order.Id, transactingOrderItems.ToList());
             }
             else
             {
-                _ordersList[order.Id] = transactingOrderItems.ToList();
+                _itemsByOrder[order.Id] = transactingOrderItems.ToList();
             }
-            PluginContext.Log.Info(Newtonsoft.Json.JsonConvert.SerializeObject(_orders, Newtonsoft.Json.Formatting.Indented));
+            PluginContext.Log.Info(Newtonsoft.Json.JsonConvert.SerializeObject(orders, Newtonsoft.Json.Formatting.Indented));
             PluginContext.Log.Info($"CreateOrder End for order.Id {order.Id}");
         }
 
@@ -66,20 +66,20 @@ namespace Resto.Front.Api.MelviTia.Helpers
         /// <summary>
         /// Метод смены статуса транзакции.
         /// </summary> 
-        internal static void ChangeOrder(IOrder order, Dictionary<System.Guid, Models.Order> _orders, bool isPaymentScreen = false)
+        internal static void ChangeOrder(IOrder order, Dictionary<System.Guid, Models.Order> orders, bool isPaymentScreen = false)
         {
             PluginContext.Log.Info($"ChangeOrder Start for order.Id {order.Id}");
-            // Orders that are not in _orders are left unchanged.
-            if (_orders.TryGetValue(order.Id, out Models.Order model))
+            // Orders missing from the dictionary are left unchanged.
+            if (orders.TryGetValue(order.Id, out Models.Order model))
             {
                 model.Header = OrderHeaderHelper.GetOrderHeader(order, isPaymentScreen);
 
                 var transactingOrderItems = OrderItemsHelper.GetOrderItems(order);
-                if (_ordersList.TryGetValue(order.Id, out List<Item> items))
+                if (_itemsByOrder.TryGetValue(order.Id, out List<Item> items))
                 {
                     UpdateItems(transactingOrderItems, items);
                 }
-                // The model shares the same list instance as _ordersList, so later merges show up
+                // The model shares the same list instance as _itemsByOrder, so later merges show up
                 // in the model without reassigning it.
                 model.Items = items;
 

@@ -7,14 +7,14 @@ namespace Resto.Front.Api.MelviTia.ItemFactory
     /// </summary>
     internal class OrderCompoundItemFactory : BaseFactory
     {
-        internal static decimal CalculateTax(IOrderCompoundItem compoundItems)
+        internal static decimal CalculateTax(IOrderCompoundItem compoundItem)
         {
-            var taxSum = GetTaxesSum(compoundItems.PrimaryComponent.ResultSum, compoundItems.PrimaryComponent.TaxPercent);
+            var taxSum = GetTaxesSum(compoundItem.PrimaryComponent.ResultSum, compoundItem.PrimaryComponent.TaxPercent);
             // A null or empty modifier list adds nothing, so the primary component's tax alone is
             // returned.
-            if (compoundItems.CommonModifiers != null && compoundItems.CommonModifiers.Count > 0)
+            if (compoundItem.CommonModifiers != null && compoundItem.CommonModifiers.Count > 0)
             {
-                taxSum += OrderModifierItemFactory.CalculateTax(compoundItems.CommonModifiers);
+                taxSum += OrderModifierItemFactory.CalculateTax(compoundItem.CommonModifiers);
             }
 
             return taxSum;

@@ -7,7 +7,7 @@ namespace Resto.Front.Api.MelviTia.ItemFactory
         /// <summary>
         /// Services carry no modifiers, so only their own sum is taxed.
         /// </summary>
-        internal static decimal CalculateTax(IOrderServiceItem compoundItems)
-            => GetTaxesSum(compoundItems.ResultSum, compoundItems.TaxPercent);
+        internal static decimal CalculateTax(IOrderServiceItem serviceItem)
+            => GetTaxesSum(serviceItem.ResultSum, serviceItem.TaxPercent);
     }
 }

@@ -30,10 +30,10 @@ namespace Resto.Front.Api.MelviTia.Services
         /// </summary>
         private static readonly Semaphore _semaphore = new Semaphore(1, 1);
 
-        public HandleOrderUpdates(IMelviTiaHttpClient hitClient, IPluginContextWrapper pluginContext, ISettingsProvider settingsProvider)
+        public HandleOrderUpdates(IMelviTiaHttpClient httpClient, IPluginContextWrapper pluginContext, ISettingsProvider settingsProvider)
         {
             _hostTerminalId = pluginContext.OperationService.GetHostTerminal().Id;
-            _httpClient = hitClient;
+            _httpClient = httpClient;
             _settingsProvider = settingsProvider;
             _log = pluginContext.Log;
         }
@@ -100,9 +100,9 @@ namespace Resto.Front.Api.MelviTia.Services
         private async Task SendOrder(IOrder order)
         {
             // Sends the stored model, which the helpers above have just refreshed.
-            if (_orders.TryGetValue(order.Id, out var order1))
+            if (_orders.TryGetValue(order.Id, out var storedOrder))
             {
-                await _httpClient.SendTransactionData(order1);
+                await _httpClient.SendTransactionData(storedOrder);
             }
         }
     }

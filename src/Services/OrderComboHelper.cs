@@ -19,7 +19,7 @@ namespace Resto.Front.Api.MelviTia.Services
 
             // Built lazily with Concat; logging below enumerates it, and the caller enumerates it
             // again.
-            var ítems = Enumerable.Empty<Item>();
+            var items = Enumerable.Empty<Item>();
 
             foreach (var combo in combos)
             {
@@ -28,11 +28,11 @@ namespace Resto.Front.Api.MelviTia.Services
 
                 item.Items = GetComboItems(combo)?.ToList();
 
-                ítems = ítems.Concat(new[] { item });
+                items = items.Concat(new[] { item });
             }
-            PluginContext.Log.Info(JsonConvert.SerializeObject(ítems, Formatting.Indented));
+            PluginContext.Log.Info(JsonConvert.SerializeObject(items, Formatting.Indented));
             PluginContext.Log.Info($"AddCombo end for order.Id {order.Id}");
-            return ítems;
+            return items;
         }
         private static IEnumerable<Item> GetComboItems(ComboOrder combo)
         {

@@ -29,7 +29,7 @@ namespace Resto.Front.Api.MelviTia.Services
             return new Header
             {
                 ReceiptNumber = Utilities.ConvertToInt(order.Number), //if exist return order number
-                WorkstationID = GerWorkstationID(), //you need to configure the field value
+                WorkstationID = GetWorkstationID(), //you need to configure the field value
                 OriginatorWorkstationID = GetOriginatorWorkstationID(), //you need to configure the field value
                 OrderStartDate = FormatDate(order.OpenTime),
                 OrderCurrentDate = FormatDate(DateTime.Now),
@@ -53,12 +53,12 @@ namespace Resto.Front.Api.MelviTia.Services
         /// otherwise - we don't make any update
         /// </summary>
         /// <param name="order">The current order.</param>
-        /// <param name="_orders">Orders dictionary</param>
-        internal static bool ChangeHeader(IOrder order, Dictionary<Guid, Order> _orders, TypeNotifications typeNotifications)
+        /// <param name="orders">Orders dictionary</param>
+        internal static bool ChangeHeader(IOrder order, Dictionary<Guid, Order> orders, TypeNotifications typeNotifications)
         {
             PluginContext.Log.Info($"ChangeHeader start for order.Id {order.Id}");
 
-            if (_orders.TryGetValue(order.Id, out var localOrder))
+            if (orders.TryGetValue(order.Id, out var localOrder))
             {
                 // An unchanged header means nothing to report, so the caller gets false and the
                 // stored header is left as it is.
@@ -142,12 +142,12 @@ namespace Resto.Front.Api.MelviTia.Services
         private static int GetPODType()
         {
             // The parse ignores case, and an unreadable or unknown setting falls back to FC.
-            if (!Enum.TryParse(Settings.Default.PODType, true, out EnumsHelper.PODTypeStatus PODTypeStatusType))
+            if (!Enum.TryParse(Settings.Default.PODType, true, out EnumsHelper.PODTypeStatus podTypeStatus))
             {
                 return (int)EnumsHelper.PODTypeStatus.FC;
             }
 
-            return (int)PODTypeStatusType;
+            return (int)podTypeStatus;
         }
 
         private static int GetOrderRecalled(IOrder order)
@@ -188,7 +188,7 @@ namespace Resto.Front.Api.MelviTia.Services
         {
             return Settings.Default.OriginatorWorkstationID;
         }
-        private static int GerWorkstationID()
+        private static int GetWorkstationID()
         {
             return Settings.Default.WorstationID;
         }

@@ -11,7 +11,7 @@ namespace Resto.Front.Api.MelviTia.Services
 {
     internal static class OrderHelper
     {
-        private static readonly Dictionary<Guid, List<Item>> _ordersList = new Dictionary<Guid, List<Item>>();
+        private static readonly Dictionary<Guid, List<Item>> _itemsByOrder = new Dictionary<Guid, List<Item>>();
 
         /// <summary>
         /// We check whether a table of the current order belongs to one of
@@ -33,8 +33,8 @@ namespace Resto.Front.Api.MelviTia.Services
         /// Creates the local order
         /// </summary>
         /// <param name="order">The current order</param>
-        /// <param name="_orders">Orders dictionary</param>
-        internal static bool CreateOrder(IOrder order, Dictionary<Guid, Order> _orders)
+        /// <param name="orders">Orders dictionary</param>
+        internal static bool CreateOrder(IOrder order, Dictionary<Guid, Order> orders)
         {
             PluginContext.Log.Info($"CreateOrder started for order.Id {order.Id}");
 
@@ -48,7 +48,7 @@ namespace Resto.Front.Api.MelviTia.Services
             var items = OrderItemsHelper.GetOrderItems(order);
 
             // Add throws if the id is already stored, so this must run only once per order.
-            _orders.Add(order.Id, new Order
+            orders.Add(order.Id, new Order
             {
                 Header = OrderHeaderHelper.GetOrderHeader(order, TypeNotifications.None),
                 Items = items?.ToList()
@@ -56,13 +56,13 @@ namespace Resto.Front.Api.MelviTia.Services
 
             // The item list kept here is a separate copy from the one inside the stored order.
             // ChangeOrder diffs against this copy.
-            if (!_ordersList.TryGetValue(order.Id, out _))
+            if (!_itemsByOrder.TryGetValue(order.Id, out _))
             {
-                _ordersList.Add(order.Id, items.ToList());
+                _itemsByOrder.Add(order.Id, items.ToList());
             }
             else
             {
-                _ordersList[order.Id] = items.ToList();
+                _itemsByOrder[order.Id] = items.ToList();
             }
 
             PluginContext.Log.Info("CreateOrder End for order.Id");
@@ -73,12 +73,12 @@ namespace Resto.Front.Api.MelviTia.Services
         /// We update the local order if something changed otherwise we don't update it
         /// </summary>
         /// <param name="order">The current order.</param>
-        /// <param name="_orders">Orders dictionary</param>
-        internal static bool ChangeOrder(IOrder order, Dictionary<Guid, Order> _orders, TypeNotifications typeNotifications)
+        /// <param name="orders">Orders dictionary</param>
+        internal static bool ChangeOrder(IOrder order, Dictionary<Guid, Order> orders, TypeNotifications typeNotifications)
         {
             var isSomethingChanged = false;
 
-            if (_orders.TryGetValue(order.Id, out var localOrder))
+            if (orders.TryGetValue(order.Id, out var localOrder))
             {
                 var newHeader = OrderHeaderHelper.GetOrderHeader(order, typeNotifications);
                 // A stored order with a null header is never given a new one.
@@ -89,7 +89,7 @@ namespace Resto.Front.Api.MelviTia.Services
                 }
 
                 var newItems = OrderItemsHelper.GetOrderItems(order);
-                if (_ordersList.TryGetValue(order.Id, out var oldItems))
+                if (_itemsByOrder.TryGetValue(order.Id, out var oldItems))
                 {
                     // Voided items keep Qty 0 in the stored list, so they are left out before the
                     // comparison. Otherwise a voided line would look like a change every time.

@@ -35,7 +35,7 @@ namespace Resto.Front.Api.MelviTia.Services
         {
             // A null list yields an empty sequence instead of throwing, so callers need no null
             // check.
-            return assignedModifiers?.Where(type => type.Product.Type == productType) ?? Enumerable.Empty<IOrderModifierItem>();
+            return assignedModifiers?.Where(modifierItem => modifierItem.Product.Type == productType) ?? Enumerable.Empty<IOrderModifierItem>();
         }
 
         internal static IEnumerable<Modifier> UpdateModifiersList(List<Modifier> newModifiers, List<Modifier> oldModifiers)
@@ -89,10 +89,10 @@ namespace Resto.Front.Api.MelviTia.Services
 
         private static Modifier CreateModifier(IOrderModifierItem modifierItem)
         {
-            IGroupModifier buildProductModifier = GetModifierGroup(modifierItem);
+            IGroupModifier modifierGroup = GetModifierGroup(modifierItem);
             // A missing or non-numeric product number becomes 0 through ConvertToInt.
             int code = Utilities.ConvertToInt(modifierItem.Product?.Number);
-            int category = Utilities.ConvertToInt(buildProductModifier?.ProductGroup?.Number);
+            int category = Utilities.ConvertToInt(modifierGroup?.ProductGroup?.Number);
             int qty = Utilities.ConvertToInt(modifierItem.Amount);
 
             // Cost is passed as the unit price and Price as the line price; both are converted to

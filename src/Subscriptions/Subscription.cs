@@ -35,7 +35,7 @@ namespace Resto.Front.Api.MelviTia.Subscriptions
         {
             // Culture changes are reapplied to this process so formatting and resources follow the
             // terminal.
-            _subscriptions.Push(_pluginContextWrapper.NotificationService.CurrentCultureChanged.Subscribe((xc) => ReinitializeCultureSubscribe(xc.Item1, xc.Item2)));
+            _subscriptions.Push(_pluginContextWrapper.NotificationService.CurrentCultureChanged.Subscribe(cultures => ReinitializeCultureSubscribe(cultures.Item1, cultures.Item2)));
             // Only orders from the included restaurant sections reach the order handler; others
             // are dropped before it runs.
             _subscriptions.Push(_pluginContextWrapper.NotificationService.OrderChanged.Select(e => e.Entity).Where(OrderHelper.IsRestaurantSectionsToIncludes).Subscribe(x => _handleOrderUpdates.Invoke(x, TypeNotifications.None)));
